@@ -10,7 +10,7 @@ using KRlEdforBD.ServiceReference;
 
 namespace AppServer
 {
-    class Program
+    public class Program
     {
         /// <summary>
         /// Abre el servicio en net.tcp://server/service, la misma dirección que recibe Set_Appserver.
