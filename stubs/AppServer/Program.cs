@@ -78,16 +78,18 @@ namespace AppServer
         static List<string> Registros(string proveedor)
         {
             List<string> lista;
-            if (!registros.TryGetValue(proveedor, out lista))
-                registros[proveedor] = lista = new List<string>();
-            return lista;
+            return registros.TryGetValue(proveedor, out lista) ? lista : new List<string>();
         }
 
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
             Entrar("AS_ApplyUpdates", ProviderName, Delta, MaxErrors, OwnerData);
             lock (registros)
-                Registros(ProviderName).AddRange(Convert.ToString(Delta).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries));
+            {
+                if (!registros.ContainsKey(ProviderName))
+                    registros[ProviderName] = new List<string>();
+                registros[ProviderName].AddRange(Convert.ToString(Delta).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries));
+            }
             ErrorCount = 0;
             return null;
         }
