@@ -101,12 +101,10 @@ namespace KRlEdforBD
             }
             catch (System.TimeoutException ex)
             {
+                // The server may have applied the delta before the timeout, so it is not sent
+                // again: the session is renewed and the caller gets the idle-timeout notice.
                 this.InicializaServer();
-                result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (result == null)
-                    return DBNull.Value;
-                else
-                    return result;
+                throw new System.Runtime.InteropServices.COMException(((System.Exception)ex).GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -553,12 +551,10 @@ namespace KRlEdforBD
             }
             catch (TimeoutException ex)
             {
+                // The server may have run the statement before the timeout, so it is not sent
+                // again: the session is renewed and the caller gets the idle-timeout notice.
                 this.InicializaServer();
-                object[] datain = (object[])pDataIN;
-                object[] dataout;
-                int resultado = com.EjecutarSQL(datain, out dataout, out pStError);
-                pDataOUT = dataout;
-                return resultado;
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {
@@ -600,13 +596,15 @@ namespace KRlEdforBD
         #region Implementacion de metodos de la interface
 
         /// <summary>
-        /// This replaces the channel each time it is called, without closing the previous one. Both
+        /// This replaces the channel each time it is called, aborting the previous one. Both
         /// arguments go unchanged to ServiceWrapper.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+                ((IClientChannel)com).Abort();
             com = new ServiceWrapper<IKRlEdforWCF>(valueA, valueB).Channel;
         }
 

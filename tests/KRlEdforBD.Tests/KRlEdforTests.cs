@@ -205,9 +205,13 @@ namespace KRlEdforBD.Tests
                 Assert.Equal("|noche", Leer(lectura, "Turnos", "", ref parametros, out cuantos));
                 object owner = null;
                 int errores;
+                Assert.Equal("System.TimeoutException" + Inactividad,
+                    Assert.Throws<COMException>(() => escritura.AS_ApplyUpdates("Turnos", "dia", 0, out errores, ref owner)).Message);
                 Assert.Same(DBNull.Value, escritura.AS_ApplyUpdates("Turnos", "dia", 0, out errores, ref owner));
                 object salida;
                 string error;
+                Assert.Equal("System.TimeoutException  " + Inactividad,
+                    Assert.Throws<COMException>(() => sql.EjecutarSQL(new object[] { "select 1" }, out salida, out error)).Message);
                 Assert.Equal(0, sql.EjecutarSQL(new object[] { "select 1" }, out salida, out error));
                 Assert.Equal("Debe indicar el usuario y la clave",
                     Assert.Throws<COMException>(() => Leer(sinClave, "Turnos", "", ref parametros, out cuantos)).Message);
