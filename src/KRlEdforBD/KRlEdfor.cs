@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using KRlEdforBD.ServiceReference;
 using KactusDiscovery;
-using System.ServiceModel;
 
 
 namespace KRlEdforBD
@@ -104,11 +103,11 @@ namespace KRlEdforBD
                 // The server may have applied the delta before the timeout, so it is not sent
                 // again: the session is renewed and the caller gets the idle-timeout notice.
                 this.InicializaServer();
-                throw new System.Runtime.InteropServices.COMException(((System.Exception)ex).GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(((System.Exception)ex).GetType().FullName + ex.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
             }
         }
         /// <summary>
@@ -159,7 +158,7 @@ namespace KRlEdforBD
             }
             catch (Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(((System.Exception)ex).GetType().FullName + ex.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
             }
         }
         /// <summary>
@@ -195,11 +194,11 @@ namespace KRlEdforBD
             }
             catch (System.TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(((System.Exception)ex).GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(((System.Exception)ex).GetType().FullName + ex.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
             }
         }
         /// <summary>
@@ -222,11 +221,11 @@ namespace KRlEdforBD
             }
             catch (System.TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(((System.Exception)ex).GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(((System.Exception)ex).GetType().FullName + ex.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
             }
         }
         /// <summary>
@@ -249,11 +248,11 @@ namespace KRlEdforBD
             }
             catch (System.TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(((System.Exception)ex).GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(((System.Exception)ex).GetType().FullName + ex.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
             }
         }
         /// <summary>
@@ -276,11 +275,11 @@ namespace KRlEdforBD
             }
             catch (System.TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(((System.Exception)ex).GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(((System.Exception)ex).GetType().FullName + ex.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
             }
         }
         /// <summary>
@@ -304,11 +303,11 @@ namespace KRlEdforBD
             }
             catch (System.TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(((System.Exception)ex).GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(((System.Exception)ex).GetType().FullName + ex.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
             }
         }
 
