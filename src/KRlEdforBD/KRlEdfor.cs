@@ -323,9 +323,8 @@ namespace KRlEdforBD
                 // value that is not an object array fails the cast below and ends up in the final
                 // handler as a COMException.
                 g_data_in = p_data_in;
-                object[] datain = (object[])p_data_in;
                 object[] dataout;
-                int resultado = com.ProgramLogin(datain, out dataout, out p_txtError);
+                int resultado = com.ProgramLogin((object[])p_data_in, out dataout, out p_txtError);
                 p_data_out = dataout;
                 return resultado;
             }
@@ -446,9 +445,8 @@ namespace KRlEdforBD
         {
             try
             {
-                object[] programas = (object[])pArrPrograma;
                 object[] dataout;
-                com.BuscarPathProgramaArreglo(programas, pStParams, pStTipUsua, pStCodUsua, out dataout);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out dataout);
                 pDataOUT = dataout;
             }
             catch (FaultException ex)
@@ -472,10 +470,7 @@ namespace KRlEdforBD
         {
             try
             {
-                object[] datain = (object[])pDataIN;
-                int resultado = com.GenerarRMT(datain);
-                return resultado;
-                
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -498,9 +493,7 @@ namespace KRlEdforBD
         {
             try
             {
-                object[] datain = (object[])pDataIN;
-                com.AsignaEmpresa(datain);
-         
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -526,9 +519,8 @@ namespace KRlEdforBD
         {
             try
             {
-                object[] datain= (object[])pDataIN;
                 object[] dataout;
-                int resultado = com.EjecutarSQL(datain, out dataout, out pStError);
+                int resultado = com.EjecutarSQL((object[])pDataIN, out dataout, out pStError);
                 pDataOUT = dataout;
                 return resultado;
             }
@@ -542,9 +534,8 @@ namespace KRlEdforBD
                 // second call only. A failure in InicializaServer or in the repeated call is not
                 // converted to a COMException.
                 this.InicializaServer();
-                object[] datain = (object[])pDataIN;
                 object[] dataout;
-                int resultado = com.EjecutarSQL(datain, out dataout, out pStError);
+                int resultado = com.EjecutarSQL((object[])pDataIN, out dataout, out pStError);
                 pDataOUT = dataout;
                 return resultado;
             }
@@ -567,9 +558,8 @@ namespace KRlEdforBD
         {
             try
             {
-                object[] datain = (object[])pDataIn;
                 object[] dataout;
-                int resultado = com.DiviPol( datain , out dataout, out pStError);
+                int resultado = com.DiviPol((object[])pDataIn, out dataout, out pStError);
                 pDataOut = dataout;
                 return resultado;
             }
