@@ -39,8 +39,8 @@ namespace KRlEdforBD
         /// These are the arguments last passed to Set_Appserver. InicializaServer reuses them to
         /// build a new channel without the client's help.
         /// </summary>
-        string g_valueA;
-        string g_valueB;
+        string g_servidor;
+        string g_servicio;
 
         public KRlEdfor() {   }
 
@@ -52,7 +52,7 @@ namespace KRlEdforBD
         /// </summary>
         void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_servicio);
             // ProgramLogin returns 0 on CommunicationException or TimeoutException, so a transport
             // failure during re-login does not throw here. The retry then goes ahead on the new
             // channel.
@@ -588,13 +588,13 @@ namespace KRlEdforBD
         /// This replaces the channel each time it is called, aborting the previous one. Both
         /// arguments go unchanged to ServiceWrapper.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string pStServidor, string pStServicio)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_servidor = pStServidor;
+            g_servicio = pStServicio;
             if (com != null)
                 ((IClientChannel)com).Abort();
-            com = new ServiceWrapper<IKRlEdforWCF>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IKRlEdforWCF>(pStServidor, pStServicio).Channel;
         }
 
         #endregion
