@@ -24,7 +24,7 @@ namespace KRlEdforBD.Tests
     }
 
     /// <summary>
-    /// Each test reaches its job as the COM client does: new KRlEdfor, Set_Appserver, ProgramLogin,
+    /// Each test makes its calls as the COM client does: new KRlEdfor, Set_Appserver, ProgramLogin,
     /// then the call.
     /// </summary>
     public class KRlEdforTests : IClassFixture<Servidor>, IDisposable
